@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
         activePlayer = shoot.interactable ? player : enemy;
         IsPlaying = true;
         IsPhysics = true;
-        message.text = activePlayer.GetName() + "'的回合";
+        message.text = activePlayer.GetName() + "的回合";
         if (shoot.interactable)
         {
             audio.PlayOneShot(turnChange);

@@ -104,8 +104,8 @@ public class PlayerScore : MonoBehaviour
             while (scoreAdd > 0)
             {
                 // Fills speed × maxValue per second. With speed 10 and max 700 at 60 fps, that is
-                // about 117 per frame. scoreAdd may end below zero, which stops the loop.
-                var fixedSpeed = Time.deltaTime * speed * score.maxValue;
+                // about 117 per frame, and never more than is left to add.
+                var fixedSpeed = Mathf.Min(Time.deltaTime * speed * score.maxValue, scoreAdd);
                 score.value += fixedSpeed;
                 scoreAdd -= fixedSpeed;
                 scoreAddText.text = scoreAdd > 0 ? string.Format("+{0}", Mathf.Clamp((int)scoreAdd, 0, (int)score.maxValue - (int)score.value)) : "";
