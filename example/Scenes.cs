@@ -96,7 +96,8 @@ public static class Scenes
 		}
 
 		var canvas = Add<Canvas>("Canvas", null).transform;
-		var confetti = Add<AutoDestroy>("confetti", canvas, "delayTime", 3f).gameObject;
+		var confetti = Add<Text>("confetti", canvas, "text", "🎉 彩带 🎉").gameObject;
+		confetti.AddComponent<AutoDestroy>().delayTime = 3;
 		confetti.SetActive(false);
 		var top = Bar("topScore", canvas, null);
 		var victory = Add<Victory>("victory", canvas);
