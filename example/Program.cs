@@ -43,7 +43,7 @@ for (string line; (line = Console.ReadLine()) != null;)
 	}
 	catch (Exception e)
 	{
-		Console.WriteLine("error: " + (e.InnerException ?? e));
+		Console.WriteLine("error: " + (e.InnerException ?? e).Message);
 	}
 }
 

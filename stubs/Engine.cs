@@ -107,7 +107,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Print("error: " + (e.InnerException ?? e));
+				Print("error: " + (e.InnerException ?? e).Message);
 			}
 		}
 
