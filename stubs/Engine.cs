@@ -306,7 +306,7 @@ namespace UnityEngine
 			{
 				return Enumerable.Empty<GameObject>();
 			}
-			return new[] { this }.Concat(transform._children.ToList().SelectMany(c => c.gameObject.Tree(includeInactive)));
+			return new[] { this }.Concat(transform._children.SelectMany(c => c.gameObject.Tree(includeInactive)));
 		}
 	}
 
