@@ -131,7 +131,7 @@ namespace UnityEngine
 			_mode = 1;
 			_scenes[_active].build();
 			_mode = 0;
-			_objects.ToList().ForEach(Wake);
+			_objects.Where(g => g.transform._parent is null).ToList().ForEach(Wake);
 		}
 
 		internal static void Kill(Object target)
