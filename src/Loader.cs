@@ -51,7 +51,11 @@ public class Loader : MonoBehaviour
     slider.gameObject.SetActive(true);
     yield return new WaitForSeconds(0.1f);
 
-    loadingOp = Application.LoadLevelAsync("Game");
+    // Start already loads the game, so a press of the button saves the name without a second load.
+    if (loadingOp == null)
+    {
+      loadingOp = Application.LoadLevelAsync("Game");
+    }
   }
 
   private void Update()
