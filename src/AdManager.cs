@@ -73,7 +73,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 	public void GetChannel(string channel)
 	{
 		// The channel string is an integer enum value. int.Parse throws on non-numeric text.
-		CurrentChannel = (ChannelType)(int.Parse(channel));
+		CurrentChannel = (ChannelType)int.Parse(channel);
 	}
 
 	/// <summary>

@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
         else if (rnd >= 85)
             offset = 3;
 
-        return GameDB.Instance.bullets[1 * offset];
+        return GameDB.Instance.bullets[offset];
     }
     /// <summary>
     /// Announces the first turn after 1 s, then polls every 0.5 s until no building is left

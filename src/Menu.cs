@@ -14,12 +14,12 @@ public class Menu : MonoBehaviour
 	/// </summary>
 	void Start() {
 		contactUs = GameObject.Find("contactus");
-		contactUs.SetActive(SingletonMonoBehaviour<AdManager>.Get().CurrentChannel != ChannelType.ChannelType_Mi);
+		contactUs.SetActive(AdManager.Get().CurrentChannel != ChannelType.ChannelType_Mi);
 		privacyBtn = GameObject.Find("privacybtn");
 		privacyBtn.SetActive(AdManager.Get().CurrentChannel == ChannelType.ChannelType_Oppo || AdManager.Get().CurrentChannel == ChannelType.ChannelType_Vivo);
 		privacyBtn.GetComponentInChildren<Button>().onClick.AddListener(() => { Privacy(); });
 		moregamesBtn = GameObject.Find("moregamesbtn");
-		moregamesBtn.SetActive(SingletonMonoBehaviour<AdManager>.Get().CurrentChannel == ChannelType.ChannelType_Oppo);
+		moregamesBtn.SetActive(AdManager.Get().CurrentChannel == ChannelType.ChannelType_Oppo);
 		moregamesBtn.GetComponentInChildren<Button>().onClick.AddListener(() => { MoreGames(); });
 	}
 

@@ -68,7 +68,7 @@ public class PlayerScore : MonoBehaviour
 			_tweening = true;
 			// Screen position divided by the canvas scale gives canvas units. For example, x=540
 			// at scale 1.5 gives 360.
-			Vector3 pointerPos = (_cam.WorldToScreenPoint(BombTrigger.collisionPoint));
+			Vector3 pointerPos = _cam.WorldToScreenPoint(BombTrigger.collisionPoint);
 			scoreAddText.GetComponent<RectTransform>().anchoredPosition = pointerPos / _canvas.scaleFactor;
         }
 		

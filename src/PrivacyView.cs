@@ -12,7 +12,6 @@ public class PrivacyView : MonoBehaviour
         // This branch runs only in portrait orientation.
         if (Screen.width < Screen.height)
         {
-            var panel = GetComponent<RectTransform>();
             content = transform.Find("popup/scrollview/viewport/text").GetComponent<RectTransform>();
         }
 
