@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Level 1 needs 1 star, levels 2 to 9 need 7, and level 10 and above need 10.
     /// </summary>
-    public int GetNubStarsToUnlock()
+    public int GetNumStarsToUnlock()
     {
 	    if (CurrentLevel == 1)
 		    return 1;
@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         
-        var lvlId = GetNextLeveId();
+        var lvlId = GetNextLevelId();
 
         var building = buildingSpawn.GetChild(lvlId).GetComponent<Building>();
         building.SetEnvMaterial(CurrentEnv.GetEnvMaterials());
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// 计算出即将出现的关卡序号, 确保每一种关卡都出现一次才重新打乱
     /// </summary>
-    private int GetNextLeveId()
+    private int GetNextLevelId()
     {
         var numberList = new List<int>();
         for (int i = 0; i < buildingSpawn.childCount; i++)
@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour
         return amounts;
     }
 
-    public Bullet GertRandomBullet()
+    public Bullet GetRandomBullet()
     {
         // rnd is 0 to 100 inclusive. 0 to 55 gives bullet 1 (56%), 56 to 84 gives bullet 2 (29%),
         // and 85 to 100 gives bullet 3 (16%).
@@ -261,17 +261,17 @@ public class GameManager : MonoBehaviour
             audio.PlayOneShot(turnChange);
         }
 
-        Color startClor = shoot.interactable ? yourColor : enemyColor;
-        message.color = startClor;
+        Color startColor = shoot.interactable ? yourColor : enemyColor;
+        message.color = startColor;
         message.transform.localScale = Vector3.zero;
         message.transform.DOScale(Vector3.one, 0.3f).OnComplete(() =>
         {
-            message.DOColor(new Color(startClor.r, startClor.g, startClor.b, 0), 1f);
+            message.DOColor(new Color(startColor.r, startColor.g, startColor.b, 0), 1f);
         });
 
-        img.DOColor(startClor, 0.5f).OnComplete(() =>
+        img.DOColor(startColor, 0.5f).OnComplete(() =>
         {
-            img.DOColor(new Color(startClor.r, startClor.g, startClor.b, 0.3f), 1f);
+            img.DOColor(new Color(startColor.r, startColor.g, startColor.b, 0.3f), 1f);
         });
 
         while (!finished)

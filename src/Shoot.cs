@@ -51,7 +51,7 @@ public class Shoot : MonoBehaviour
 	{
 		_fired = true;
 		var bomb = new GameObject("bomb").AddComponent<BombTrigger>();
-		bomb.bullet = GameManager.Instance.GertRandomBullet();
+		bomb.bullet = GameManager.Instance.GetRandomBullet();
 		bomb.transform.position = transform.position;
 		bomb.transform.DOMove(target, _flightTime).OnComplete(bomb.Explode);
 	}

@@ -92,15 +92,15 @@ public class LevelTests
 		Play.ToGame();
 		var bullets = GameDB.Instance.bullets;
 		var rewards = GameManager.Instance.GetRewards();
-		Assert.Equal(1, GameManager.Instance.GetNubStarsToUnlock());
+		Assert.Equal(1, GameManager.Instance.GetNumStarsToUnlock());
 		Assert.Equal(new[] { 4, 2, 1 }, bullets.Skip(1).Select(b => rewards[b]));
-		var drawn = Enumerable.Range(0, 300).Select(_ => GameManager.Instance.GertRandomBullet()).Distinct().ToList();
+		var drawn = Enumerable.Range(0, 300).Select(_ => GameManager.Instance.GetRandomBullet()).Distinct().ToList();
 		Assert.Equal(3, drawn.Count);
 		Assert.DoesNotContain(bullets[0], drawn);
 
 		Play.Level(9);
 		bullets = GameDB.Instance.bullets;
-		Assert.Equal(7, GameManager.Instance.GetNubStarsToUnlock());
+		Assert.Equal(7, GameManager.Instance.GetNumStarsToUnlock());
 		for (int i = 0; i < 50; i++)
 		{
 			rewards = GameManager.Instance.GetRewards();
@@ -110,7 +110,7 @@ public class LevelTests
 			Assert.InRange(rewards[bullets[3]], 0, 1);
 		}
 		Play.Level(10);
-		Assert.Equal(10, GameManager.Instance.GetNubStarsToUnlock());
+		Assert.Equal(10, GameManager.Instance.GetNumStarsToUnlock());
 	}
 
 	[Fact]
